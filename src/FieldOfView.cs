@@ -98,6 +98,7 @@ public class FieldOfView : MonoBehaviour
             Physics2D.RaycastNonAlloc(origin, (direction.RotatedBy(angle * 0.5f)), raycastData, Mathf.Infinity, (1 << LayerMask.NameToLayer("Walls")));
             Debug.DrawRay(origin, direction.RotatedBy(angle * 0.5f));
             meshVerts.Add(raycastData[0].point);
+            raycastData[0].collider.gameObject.GetComponent<Wall>().Highlight();
         }
 
         // Middle
@@ -152,6 +153,7 @@ public class FieldOfView : MonoBehaviour
             Physics2D.RaycastNonAlloc(origin, (direction.RotatedBy(angle * -0.5f)), raycastData, Mathf.Infinity, (1 << LayerMask.NameToLayer("Walls")));
             Debug.DrawRay(origin, direction.RotatedBy(angle * -0.5f));
             meshVerts.Add(raycastData[0].point);
+            raycastData[0].collider.gameObject.GetComponent<Wall>().Highlight();
         }
 
         return meshVerts;
