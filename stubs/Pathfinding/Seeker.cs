@@ -45,6 +45,7 @@ namespace Pathfinding
                 .OrderBy(i => (centre(i) - p).sqrMagnitude).DefaultIfEmpty(-1).First();
             int from = nearest(start), to = nearest(end);
             if (from < 0) return null;
+            Vector3 goal = centre(to);
 
             float[] cost = Enumerable.Repeat(float.PositiveInfinity, w * h).ToArray();
             int[] previous = new int[w * h];
@@ -66,7 +67,7 @@ namespace Pathfinding
                     if (next >= cost[n]) continue;
                     cost[n] = next;
                     previous[n] = i;
-                    queue.Enqueue(n, next + (centre(n) - centre(to)).magnitude);
+                    queue.Enqueue(n, next + (centre(n) - goal).magnitude);
                 }
             }
             if (cost[to] == float.PositiveInfinity) return null;
