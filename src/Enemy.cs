@@ -43,6 +43,10 @@ public class Enemy : MonoBehaviour {
         GetComponent<SpriteRenderer>().enabled = false;
         currentPathUpdateInterval = initialPathUpdateInterval;
         audio.Pause();
+        CancelInvoke("WakeUp");
+        CancelInvoke("Sleep");
+        CancelInvoke("LowVolume");
+        StopCoroutine("RaiseVolume");
 
         wakeTimerStarted = false;
         sleepTimerStarted = false;
@@ -107,7 +111,7 @@ public class Enemy : MonoBehaviour {
                 MoveToDestination();
             }
         }
-        else
+        else if (!seenByPlayer)
         {
             // Enemy enters the field of vision of the player
             if (targetInSight)

@@ -127,7 +127,7 @@ public class FieldOfView : MonoBehaviour
                     {
                         // A last corner's extra vertex goes before the hit point, and a first
                         // corner's goes after it.
-                        meshVerts.Add(wallCorners[i].transform.position.ToVector2().RotatedBy(0.1f));
+                        meshVerts.Add(origin.ToVector2() + (wallCorners[i].transform.position - origin).ToVector2().RotatedBy(0.1f));
                     }
                 }
 
@@ -141,7 +141,7 @@ public class FieldOfView : MonoBehaviour
                     if ((origin - (Vector3)raycastData[0].point).sqrMagnitude - 0.1f >
                           (origin - wallCorners[i].transform.position).sqrMagnitude)
                     {
-                        meshVerts.Add(wallCorners[i].transform.position.ToVector2().RotatedBy(-0.1f));
+                        meshVerts.Add(origin.ToVector2() + (wallCorners[i].transform.position - origin).ToVector2().RotatedBy(-0.1f));
                     }
                 }
             }

@@ -193,6 +193,14 @@ public class GameTests : SceneTest
         Assert.Equal(stopped, enemy.transform.position);
         Assert.True(enemy.audio.isPlaying);
         Assert.Equal(0.05f, enemy.audio.volume);
+
+        // Caught while in view, it keeps its sound as it is rather than starting it again.
+        Vector2 toEnemy = (stopped - Find("Player").transform.position).ToVector2().normalized;
+        Move(toEnemy.x, toEnemy.y);
+        for (int i = 0; i < 300 && Text() == null; i++) Host.Step(1f / 60f);
+        Run(0.1f);
+        Assert.NotNull(Text());
+        Assert.Equal(0.05f, enemy.audio.volume);
     }
 
     [Fact]
