@@ -18,9 +18,9 @@ public class Enemy : MonoBehaviour {
     private float currentPathUpdateInterval;
     private float nextWaypointDistance = 0.05f;
     /// <summary>
-    /// About 0.1 units squared; the final waypoint counts as reached inside that radius.
+    /// 0.1 units squared; the final waypoint counts as reached inside that radius.
     /// </summary>
-    private float sqrEndReachedDistance = 0.010000001f;
+    private float sqrEndReachedDistance = 0.1f * 0.1f;
 
     private bool wakeTimerStarted = false;
     private bool sleepTimerStarted = false;
@@ -232,7 +232,7 @@ public class Enemy : MonoBehaviour {
     private void ChangeDestination(Vector2 newDest)
     {
         destination = newDest;
-        Path newPath = seeker.StartPath(transform.position, destination, OnPathCalcComplete);
+        seeker.StartPath(transform.position, destination, OnPathCalcComplete);
     }
 
     private void OnPathCalcComplete(Path p)
