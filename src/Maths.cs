@@ -91,11 +91,10 @@ public static class Maths
 	{
 		List<KeyValuePair<int, float>> anglelist = new List<KeyValuePair<int, float>>();
 
-		var list = originalList;
-		for(var i = 0; i < list.Count; i++)
+		for(var i = 0; i < originalList.Count; i++)
 		{
 			// Angle takes Vector2, so z is dropped from both vectors.
-			anglelist.Add(new KeyValuePair<int, float>(i, Angle(startAngle, list[i] - origin)));
+			anglelist.Add(new KeyValuePair<int, float>(i, Angle(startAngle, originalList[i] - origin)));
 		}
 
 		anglelist.Sort((x, y) => x.Value.CompareTo(y.Value));
@@ -114,10 +113,9 @@ public static class Maths
 	{
 		List<KeyValuePair<int, float>> anglelist = new List<KeyValuePair<int, float>>();
 
-		var list = originalList;
-		for(var i = 0; i < list.Count; i++)
+		for(var i = 0; i < originalList.Count; i++)
 		{
-			anglelist.Add(new KeyValuePair<int, float>(i, Angle(startAngle, list[i] - origin)));
+			anglelist.Add(new KeyValuePair<int, float>(i, Angle(startAngle, originalList[i] - origin)));
 		}
 
 		anglelist.Sort((x, y) => x.Value.CompareTo(y.Value));
@@ -136,10 +134,9 @@ public static class Maths
 	{
 		List<KeyValuePair<int, float>> anglelist = new List<KeyValuePair<int, float>>();
 		
-		var list = originalList;
-		for(var i = 0; i < list.Count; i++)
+		for(var i = 0; i < originalList.Count; i++)
 		{
-			anglelist.Add(new KeyValuePair<int, float>(i, Angle(startAngle, list[i].transform.position - origin)));
+			anglelist.Add(new KeyValuePair<int, float>(i, Angle(startAngle, originalList[i].transform.position - origin)));
 		}
 		
 		anglelist.Sort((x, y) => x.Value.CompareTo(y.Value));
