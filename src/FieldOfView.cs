@@ -19,18 +19,18 @@ public class FieldOfView : MonoBehaviour
     {
         wallCorners = new List<GameObject>();
 
-        GameObject[] walls = GameObject.FindGameObjectsWithTag("WallCorner");
-        for (int i = 0; i < walls.Length; i++)
+        GameObject[] corners = GameObject.FindGameObjectsWithTag("WallCorner");
+        for (int i = 0; i < corners.Length; i++)
         {
             // Moves each corner transform 0.001 per axis, left or right and up or down according
             // to its Left and Top flags. This runs once in Awake; repeating it would add up.
-            Vector2 v = walls[i].transform.position;
+            Vector2 v = corners[i].transform.position;
             Vector2 wallOffset = new Vector2();
-            wallOffset.x = walls[i].GetComponent<WallCorner>().Left ? -0.001f : 0.001f;
-            wallOffset.y = walls[i].GetComponent<WallCorner>().Top ? 0.001f : -0.001f;
-            walls[i].transform.position = v + wallOffset;
+            wallOffset.x = corners[i].GetComponent<WallCorner>().Left ? -0.001f : 0.001f;
+            wallOffset.y = corners[i].GetComponent<WallCorner>().Top ? 0.001f : -0.001f;
+            corners[i].transform.position = v + wallOffset;
 
-            wallCorners.Add(walls[i]);
+            wallCorners.Add(corners[i]);
         }
     }
 
@@ -72,8 +72,7 @@ public class FieldOfView : MonoBehaviour
         PushVerticesBehind(meshVerts);
         List<int> meshTriangles = GenerateTriangles(meshVerts, viewAngle == 360f);
 
-        Mesh mesh;
-        mesh = GetComponent<MeshFilter>().mesh;
+        Mesh mesh = GetComponent<MeshFilter>().mesh;
         mesh.Clear();
         mesh.vertices = meshVerts.ToArray();
         mesh.triangles = meshTriangles.ToArray();
